@@ -59,10 +59,10 @@ namespace Torritix.TechHub.Plugins
             // requested one are kept.
             if (itemId.IsAll)
             {
-                return wirelessWanData.Select(wirelessWANData => new CollectionDatatypeItem<WWANData>(wirelessWANData.Data, wirelessWANData.ItemId, wirelessWANData.CollectionTime)).ToList();
+                return wirelessWanData.Select(wirelessWANInfo => new CollectionDatatypeItem<WWANData>(wirelessWANInfo.Data, wirelessWANInfo.ItemId, wirelessWANInfo.CollectionTime)).ToList();
             }
 
-            var results = wirelessWanData.Where(wirelessWANData => wirelessWANData.ItemId == itemId).Select(wirelessWANData => new CollectionDatatypeItem<WWANData>(wirelessWANData.Data, wirelessWANData.ItemId, wirelessWANData.CollectionTime)).ToList();
+            var results = wirelessWanData.Where(wirelessWANInfo => wirelessWANInfo.ItemId == itemId).Select(wirelessWANInfo => new CollectionDatatypeItem<WWANData>(wirelessWANInfo.Data, wirelessWANInfo.ItemId, wirelessWANInfo.CollectionTime)).ToList();
             // An empty match is treated as an unknown id, not as "no data". Callers must expect
             // ArgumentOutOfRangeException here.
             if (!results.Any())
