@@ -24,15 +24,15 @@ namespace Torritix.TechHub.Plugins
         /// </summary>
         public List<WWANDynamicDataEx> GetAllWWANDynamicData()
         {
-            var imbConnections = _utility.GetImbInterfaceData();
-            if (imbConnections == null)
+            var mbnConnections = _utility.GetMbnConnections();
+            if (mbnConnections == null)
             {
                 return null;
             }
 
-            var results = new List<WWANDynamicDataEx>(imbConnections.Length);
+            var results = new List<WWANDynamicDataEx>(mbnConnections.Length);
 
-            foreach (var connection in imbConnections)
+            foreach (var connection in mbnConnections)
             {
                 var result = CreateWWANDynamicDataEx(connection);
                 if (result == null)

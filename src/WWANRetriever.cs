@@ -24,16 +24,16 @@ namespace Torritix.TechHub.Plugins
         /// </summary>
         public List<WWANDataEx> GetAllWWANData()
         {
-            var imbConnections = _utility.GetImbInterfaceData();
-            if (imbConnections == null)
+            var mbnConnections = _utility.GetMbnConnections();
+            if (mbnConnections == null)
             {
                 return null;
             }
 
             // Sized for the best case, where every connection yields a result.
-            var results = new List<WWANDataEx>(imbConnections.Length);
+            var results = new List<WWANDataEx>(mbnConnections.Length);
 
-            foreach (var connection in imbConnections)
+            foreach (var connection in mbnConnections)
             {
                 var result = CreateWWANDataEx(connection);
                 if (result == null)
@@ -58,15 +58,15 @@ namespace Torritix.TechHub.Plugins
             try
             {
 
-                MbnApi.IMbnInterface imbInterface;
+                MbnApi.IMbnInterface mbnInterface;
 
                 if (connection != null)
                 {
                     // A new interface manager is created for every connection and looked up by the
                     // connection's InterfaceID.
                     var manager = (MbnApi.IMbnInterfaceManager)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("BDFEE05B-4418-11DD-90ED-001C257CCFF1")));
-                    imbInterface = manager.GetInterface(connection.InterfaceID);
-                    if (imbInterface == null)
+                    mbnInterface = manager.GetInterface(connection.InterfaceID);
+                    if (mbnInterface == null)
                     {
                         return null;
                     }
@@ -76,7 +76,7 @@ namespace Torritix.TechHub.Plugins
                     return null;
                 }
 
-                MbnApi.MBN_INTERFACE_CAPS mbnInterfaceCaps = imbInterface.GetInterfaceCapability();
+                MbnApi.MBN_INTERFACE_CAPS mbnInterfaceCaps = mbnInterface.GetInterfaceCapability();
                 // Empty or null capability strings become string.Empty, so later concatenation and
                 // parsing never see null.
                 var deviceId = string.IsNullOrEmpty(mbnInterfaceCaps.deviceID) ? string.Empty : mbnInterfaceCaps.deviceID;

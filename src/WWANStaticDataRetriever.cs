@@ -24,15 +24,15 @@ namespace Torritix.TechHub.Plugins
         /// </summary>
         public List<WWANStaticDataEx> GetAllWWANStaticData()
         {
-            var imbConnections = _utility.GetImbInterfaceData();
-            if (imbConnections == null)
+            var mbnConnections = _utility.GetMbnConnections();
+            if (mbnConnections == null)
             {
                 return null;
             }
 
-            var results = new List<WWANStaticDataEx>(imbConnections.Length);
+            var results = new List<WWANStaticDataEx>(mbnConnections.Length);
 
-            foreach (var connection in imbConnections)
+            foreach (var connection in mbnConnections)
             {
                 var result = CreateWWANStaticDataEx(connection);
                 if (result == null)

@@ -22,7 +22,7 @@ namespace Torritix.TechHub.Plugins
         /// Returns the mobile-broadband connections, or null when they can't be read. The
         /// retrievers and the plug-in read null as "no connections".
         /// </summary>
-        public MbnApi.IMbnConnection[] GetImbInterfaceData()
+        public MbnApi.IMbnConnection[] GetMbnConnections()
         {
             try
             {
@@ -31,7 +31,7 @@ namespace Torritix.TechHub.Plugins
             }
             catch (Exception ex)
             {
-                _log.Error(WWANPlugin.ErrorMessage).Debug($"{nameof(GetImbInterfaceData)}: Fail to get the mobile broadband connections: {ex}");
+                _log.Error(WWANPlugin.ErrorMessage).Debug($"{nameof(GetMbnConnections)}: Fail to get the mobile broadband connections: {ex}");
                 return null;
             }
         }
