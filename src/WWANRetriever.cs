@@ -82,7 +82,7 @@ namespace Torritix.TechHub.Plugins
                 var deviceId = string.IsNullOrEmpty(mbnInterfaceCaps.deviceID) ? string.Empty : mbnInterfaceCaps.deviceID;
                 var model = string.IsNullOrEmpty(mbnInterfaceCaps.model) ? string.Empty : mbnInterfaceCaps.model;
                 var manufacturer = string.IsNullOrEmpty(mbnInterfaceCaps.manufacturer) ? string.Empty : mbnInterfaceCaps.manufacturer;
-                var ret = new WWANDataEx()
+                return new WWANDataEx()
                 {
                     ItemId = new Sdk.Common.Identifiers.ItemId("Wwan_" + _utility.GetWWanPnPDeviceIdOrDefault(model, connection.InterfaceID)),
                     CollectionTime = DateTimeOffset.UtcNow,
@@ -93,7 +93,6 @@ namespace Torritix.TechHub.Plugins
                         Manufacturer = manufacturer
                     }
                 };
-                return ret;
             }
             catch (Exception ex)
             {
