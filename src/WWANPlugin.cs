@@ -26,7 +26,7 @@ namespace Torritix.TechHub.Plugins
 
         private readonly IWWANRetriever _retriever;
         private readonly IWWANStaticDataRetriever _staticDataRetriever;
-        private readonly IWWANDynamicDataRetriever  _dynamicDataRetriever;
+        private readonly IWWANDynamicDataRetriever _dynamicDataRetriever;
 
         internal const string ErrorMessage = "Failure during the collection of Wireless Wide Area Network information.";
 
@@ -34,7 +34,6 @@ namespace Torritix.TechHub.Plugins
             IAgent agent)
             : base(LogId)
         {
-
             // All three retrievers share the base class's log, so their failures appear under the
             // same LogId.
             _retriever = new WWANRetriever(_log);

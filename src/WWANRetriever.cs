@@ -57,7 +57,6 @@ namespace Torritix.TechHub.Plugins
         {
             try
             {
-
                 MbnApi.IMbnInterface mbnInterface;
 
                 if (connection != null)
